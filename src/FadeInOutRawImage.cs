@@ -48,9 +48,7 @@ public class FadeInOutRawImage : MonoBehaviour
         }
         else if (direction == 1)
         {
-            // Fading in divides by fadeInTime but ends at fadeOutTime, so when the two differ the
-            // alpha stops short of 1 or passes it.
-            color.a = timer / fadeInTime;
+            color.a = timer / fadeOutTime;
 
             if (timer >= fadeOutTime)
             {

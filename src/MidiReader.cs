@@ -58,9 +58,8 @@ public class MidiReader : MonoBehaviour
         {
             foreach (var me in (Midi.Events[i]))
             {
-                // NoteOn events with velocity 0 also pass here, so note-offs written that way
-                // spawn notes too.
-                if (me.CommandCode == MidiCommandCode.NoteOn)
+                // Velocity 0 NoteOn events are note-offs and do not create notes.
+                if (me.CommandCode == MidiCommandCode.NoteOn && ((NoteEvent)me).Velocity != 0)
                 {
                     var noteOnEvent = (NoteOnEvent)me;
 
