@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
     
 /// <summary>
-/// Single-zone reader that spawns one note per NoteOn from a fixed resource.
+/// Single-zone reader that spawns one note per sounding NoteOn from a fixed resource.
 /// </summary>
 public class MidiReader : MonoBehaviour
 {
