@@ -56,14 +56,12 @@ public class MidiReader : MonoBehaviour
         // play each event
         for (int i = 0; i < Midi.Tracks; i++)
         {
-            foreach (var me in (Midi.Events[i]))
+            foreach (var me in Midi.Events[i])
             {
                 // Velocity 0 NoteOn events are note-offs and do not create notes.
                 if (me.CommandCode == MidiCommandCode.NoteOn && ((NoteEvent)me).Velocity != 0)
                 {
-                    var noteOnEvent = (NoteOnEvent)me;
-
-                    NoteEvent(noteOnEvent);
+                    NoteEvent((NoteOnEvent)me);
                 }
             }
         }
